@@ -1,0 +1,46 @@
+using System;
+using System.IO;
+using System.Security.Cryptography;
+using System.Text;
+
+namespace Assets.Scripts.Utilities
+{
+    /// <summary>
+    /// Class with operations with string
+    /// </summary>
+    public static class StringUtil
+    {
+        private static byte[] key = { 1, 2, 3, 4, 5, 6, 7, 8 };
+        private static byte[] iv = { 4, 1, 4, 2, 7, 2, 7, 2 };
+
+        /// <summary>
+        /// Encript string
+        /// </summary>
+        /// <param name="text">string to encript</param>
+        /// <returns>encrypted string</returns>
+        public static string Crypt(this string text)
+        {
+            SymmetricAlgorithm algorithm = DES.Create();
+            ICryptoTransform transform = algorithm.CreateEncryptor(key, iv);
+            byte[] inputbuffer = Encoding.Unicode.GetBytes(text);
+            byte[] outputBuffer = transform.TransformFinalBlock(inputbuffer, 0, inputbuffer.Length);
+        
+            return Convert.ToBase64String(outputBuffer);
+        }
+        
+        /// <summary>
+        /// Decrypts encripted string
+        /// </summary>
+        /// <param name="text">Decrypt this string</param>
+        /// <returns>Decrypted string</returns>
+        public static string Decrypt(this string text)
+        {
+            SymmetricAlgorithm algorithm = DES.Create();
+            ICryptoTransform transform = algorithm.CreateDecryptor(key, iv);
+            byte[] inputbuffer = Convert.FromBase64String(text);
+            byte[] outputBuffer = transform.TransformFinalBlock(inputbuffer, 0, inputbuffer.Length);
+            
+            return Encoding.Unicode.GetString(outputBuffer);
+        }
+    }
+}

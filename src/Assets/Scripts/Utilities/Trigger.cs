@@ -1,0 +1,79 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.Events;
+
+namespace Assets.Scripts.Utilities
+{
+    public class Trigger : MonoBehaviour
+    {
+        /// <summary>
+        /// Event fired after enter the trigger by object
+        /// </summary>
+        public UnityEvent OnTriggerEnterAction;
+
+        /// <summary>
+        /// Event fired before exit the trigger by object
+        /// </summary>
+        public UnityEvent OnTriggerExitAction;
+
+        /// <summary>
+        /// Event fired during other opbjects an the trigger
+        /// </summary>
+        public UnityEvent OnTriggerStayAction;
+
+        private ColliderUnityEvent onTriggerEnterActionCollider;
+        private ColliderUnityEvent onTriggerExitActionCollider;
+        private ColliderUnityEvent onTriggerStayActionCollider;
+
+        private float zColliderSize;
+        private float exitTime;
+
+        private void Start()
+        {
+            zColliderSize = GetComponent<MeshCollider>().bounds.size.z;
+            onTriggerEnterActionCollider = ColliderUnityEvent.CreateFromSimlpeEvent(OnTriggerEnterAction);
+            onTriggerExitActionCollider = ColliderUnityEvent.CreateFromSimlpeEvent(OnTriggerExitAction);
+            onTriggerStayActionCollider = ColliderUnityEvent.CreateFromSimlpeEvent(OnTriggerStayAction);
+        }
+
+        private void OnTriggerEnter(Collider collider)
+        {
+            var distanceBetweenCenters = (transform.position - collider.transform.position).magnitude;
+            var distanceBetweenTriggers = distanceBetweenCenters - collider.bounds.size.z - zColliderSize / 2;
+
+            if (Math.Abs(Time.time - exitTime) <= 3.5f && distanceBetweenTriggers >= 0 && distanceBetweenTriggers <= 1 )
+            {
+                return;
+            }
+            Debug.Log("Enter");
+            onTriggerEnterActionCollider.Invoke(collider);
+        }
+
+        private void OnTriggerExit(Collider collider)
+        {
+            exitTime = Time.time;
+            onTriggerExitActionCollider.Invoke(collider);
+        }
+
+        /// <summary>
+        /// Special event for collider
+        /// </summary>
+        private class ColliderUnityEvent : UnityEvent<Collider>
+        {
+            /// <summary>
+            /// Create unity event from simple
+            /// </summary>
+            /// <param name="defEvent">original ubity event</param>
+            /// <returns>UnityEvent with enter collider</returns>
+            public static ColliderUnityEvent CreateFromSimlpeEvent(UnityEvent defEvent)
+            {
+                var method = defEvent.GetPersistentTarget(0).GetType().GetMethod(defEvent.GetPersistentMethodName(0));
+                var newEvent = new ColliderUnityEvent();
+                newEvent.AddListener((enterCol) => method.Invoke(defEvent.GetPersistentTarget(0), new Collider[] { enterCol }));
+
+                return newEvent;
+            }
+        }
+    }
+}
