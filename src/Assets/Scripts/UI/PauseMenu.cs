@@ -185,6 +185,7 @@ namespace Assets.Scripts.UI
             {
                 SfxVolume = svfValue.value,
                 MusicVolume = musicValue.value,
+                Language = SaveManager.CurrentManager.GetSettings().Language,
                 JellyBall = true
             };
             SaveManager.CurrentManager.SaveSettings(parameters);

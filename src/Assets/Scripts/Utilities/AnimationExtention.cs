@@ -16,7 +16,7 @@ namespace Assets.Scripts.Utilities
         /// <param name="useTimeScale">play animation with timescale</param>
         /// <param name="onComplete">Action to do when end</param>
         /// <returns></returns>
-        public static IEnumerator Play(this Animation animation, string clipName, bool useTimeScale, System.Action onComplete)
+        public static IEnumerator Play(this Animation animation, string clipName, bool useTimeScale, System.Action onComplete = null)
         {
             Debug.Log( " Overwritten Play animation, useTimeScale ? " + useTimeScale);
             if (!useTimeScale)
