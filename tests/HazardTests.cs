@@ -16,7 +16,7 @@ public class HazardTests
         Game.Do("place Ball 15 0.5 -20", "wait 0.5");
         Assert.False(Game.Shown("Beam"));
         Object.Destroy(wall);
-        Game.Do("place Ball 0 0.5 0", "wait 0.5", "place Ball 15 0.5 -20", "wait 0.5");
+        Game.Do("wait 0.5");
         Assert.True(Game.Shown("Beam"));
     }
 

@@ -33,13 +33,7 @@ namespace UnityEngine
         /// <summary>Opaque white.</summary>
         public static Color white => new Color(1f, 1f, 1f);
 
-        /// <summary>Opaque black.</summary>
-        public static Color black => new Color(0f, 0f, 0f);
-
         /// <summary>Opaque red.</summary>
         public static Color red => new Color(1f, 0f, 0f);
-
-        /// <summary>Fully transparent black.</summary>
-        public static Color clear => new Color(0f, 0f, 0f, 0f);
     }
 }

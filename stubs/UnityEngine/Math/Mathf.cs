@@ -6,17 +6,11 @@ namespace UnityEngine
     /// <summary>Float math helpers.</summary>
     public static class Mathf
     {
-        /// <summary>Pi.</summary>
-        public const float PI = MathF.PI;
-
         /// <summary>Degrees to radians factor.</summary>
         public const float Deg2Rad = MathF.PI / 180f;
 
         /// <summary>Radians to degrees factor.</summary>
         public const float Rad2Deg = 180f / MathF.PI;
-
-        /// <summary>Smallest positive float.</summary>
-        public const float Epsilon = float.Epsilon;
 
         /// <summary>Absolute value.</summary>
         public static float Abs(float f) => MathF.Abs(f);
@@ -44,15 +38,8 @@ namespace UnityEngine
             return from + (to - from) * t;
         }
 
-        /// <summary>Moves current toward target by at most maxDelta.</summary>
-        public static float MoveTowards(float current, float target, float maxDelta) =>
-            MathF.Abs(target - current) <= maxDelta ? target : current + MathF.Sign(target - current) * maxDelta;
-
         /// <summary>Sine of radians.</summary>
         public static float Sin(float f) => MathF.Sin(f);
-
-        /// <summary>Cosine of radians.</summary>
-        public static float Cos(float f) => MathF.Cos(f);
 
         /// <summary>f to the power p.</summary>
         public static float Pow(float f, float p) => MathF.Pow(f, p);
@@ -77,9 +64,5 @@ namespace UnityEngine
 
         /// <summary>Larger of two values.</summary>
         public static int Max(int a, int b) => a > b ? a : b;
-
-        /// <summary>True when a and b are equal within float precision.</summary>
-        public static bool Approximately(float a, float b) =>
-            MathF.Abs(b - a) < MathF.Max(1e-6f * MathF.Max(MathF.Abs(a), MathF.Abs(b)), Epsilon * 8f);
     }
 }

@@ -20,18 +20,8 @@ namespace UnityEngine
             this.y = y;
         }
 
-        /// <summary>(0, 0).</summary>
-        public static Vector2 zero => new Vector2(0f, 0f);
-
         /// <summary>Length of the vector.</summary>
         public float magnitude => MathF.Sqrt(x * x + y * y);
-
-        /// <summary>Linear interpolation, t clamped to [0, 1].</summary>
-        public static Vector2 Lerp(Vector2 a, Vector2 b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
-        }
 
         /// <summary>Sum.</summary>
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);

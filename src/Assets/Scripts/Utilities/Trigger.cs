@@ -56,6 +56,11 @@ namespace Assets.Scripts.Utilities
             onTriggerExitActionCollider.Invoke(collider);
         }
 
+        private void OnTriggerStay(Collider collider)
+        {
+            onTriggerStayActionCollider.Invoke(collider);
+        }
+
         /// <summary>
         /// Special event for collider
         /// </summary>
