@@ -221,7 +221,7 @@ namespace StandIn
         /// </summary>
         private static AnimationClip AnimClip(string name, string path, string property, WrapMode wrapMode, params Keyframe[] keys)
         {
-            var clip = new AnimationClip { name = name, legacy = true, wrapMode = wrapMode };
+            var clip = new AnimationClip { name = name, wrapMode = wrapMode };
             clip.SetCurve(path, typeof(Transform), property, new AnimationCurve(keys));
             return clip;
         }

@@ -130,11 +130,6 @@ namespace UnityEngine
         public WrapMode wrapMode { get; set; }
 
         /// <summary>
-        /// Marks a legacy clip (all clips are).
-        /// </summary>
-        public bool legacy { get; set; }
-
-        /// <summary>
         /// Animates a transform property ("localPosition.x" and the like) of the object at that path.
         /// </summary>
         public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)

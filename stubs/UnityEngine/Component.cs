@@ -119,14 +119,6 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Stops every coroutine of this behaviour.
-        /// </summary>
-        public void StopAllCoroutines()
-        {
-            World.Coroutines.RemoveAll(c => c.Owner == this);
-        }
-
-        /// <summary>
         /// Calls the named method after time seconds of scaled time.
         /// </summary>
         public void Invoke(string methodName, float time)

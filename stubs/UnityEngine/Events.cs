@@ -23,14 +23,6 @@ namespace UnityEngine.Events
         private readonly List<KeyValuePair<Object, KeyValuePair<string, object>>> persistent = new List<KeyValuePair<Object, KeyValuePair<string, object>>>();
 
         /// <summary>
-        /// Number of persistent calls.
-        /// </summary>
-        public int GetPersistentEventCount()
-        {
-            return persistent.Count;
-        }
-
-        /// <summary>
         /// Target of a persistent call.
         /// </summary>
         public Object GetPersistentTarget(int index)
@@ -83,14 +75,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call)
         {
             listeners.Add(call);
-        }
-
-        /// <summary>
-        /// Removes a runtime listener.
-        /// </summary>
-        public void RemoveListener(UnityAction call)
-        {
-            listeners.Remove(call);
         }
 
         /// <summary>

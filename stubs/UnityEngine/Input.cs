@@ -73,14 +73,6 @@ namespace UnityEngine
             return button == 0 && mouseUp;
         }
 
-        /// <summary>
-        /// Whether the button is held.
-        /// </summary>
-        public static bool GetMouseButton(int button)
-        {
-            return button == 0 && MouseHeld;
-        }
-
         internal static void BeginFrame()
         {
             down.Clear();

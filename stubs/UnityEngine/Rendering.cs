@@ -142,15 +142,6 @@ namespace UnityEngine
         {
             positions[index] = position;
         }
-
-        /// <summary>
-        /// A point of the line.
-        /// </summary>
-        public Vector3 GetPosition(int index)
-        {
-            Vector3 position;
-            return positions.TryGetValue(index, out position) ? position : Vector3.zero;
-        }
     }
 
     /// <summary>

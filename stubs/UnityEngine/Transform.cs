@@ -97,22 +97,6 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// The red axis in world space.
-        /// </summary>
-        public Vector3 right
-        {
-            get { return rotation * Vector3.right; }
-        }
-
-        /// <summary>
-        /// The green axis in world space.
-        /// </summary>
-        public Vector3 up
-        {
-            get { return rotation * Vector3.up; }
-        }
-
-        /// <summary>
         /// Number of children.
         /// </summary>
         public int childCount
@@ -214,14 +198,6 @@ namespace UnityEngine
         public Vector3 TransformDirection(Vector3 direction)
         {
             return rotation * direction;
-        }
-
-        /// <summary>
-        /// A world direction in local space.
-        /// </summary>
-        public Vector3 InverseTransformDirection(Vector3 direction)
-        {
-            return Quaternion.Inverse(rotation) * direction;
         }
 
         /// <summary>
