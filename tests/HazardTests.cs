@@ -16,18 +16,21 @@ public class HazardTests
         Game.Do("place Ball 15 0.5 -20", "wait 0.5");
         Assert.False(Game.Shown("Beam"));
         Object.Destroy(wall);
-        Game.Do("wait 0.5");
+        Game.Do("wait 1.5");
         Assert.True(Game.Shown("Beam"));
+        Assert.True(Game.Get<AudioSource>("Beam").isPlaying);
     }
 
     [Fact]
     public void MineExplodesAndThrowsTheBallAway()
     {
         Game.Level("1-2");
+        Assert.False(Game.Get<AudioSource>("Mine").isPlaying);
         Game.Do("place Ball -8.6 0.5 0", "wait 4.5");
         Assert.False(Game.Shown("Mine/Effect"));
         Game.Do("wait 1");
         Assert.True(Game.Shown("Mine/Effect"));
+        Assert.True(Game.Get<AudioSource>("Mine").isPlaying);
         Assert.True(Game.Ball.transform.position.x > -5f);
     }
 
@@ -60,6 +63,8 @@ public class HazardTests
         Game.Do("place Ball 0 0.55 22", "wait 1");
         Assert.True(Game.Get<Platform>("Platform").Velocity.x > 1f);
         Assert.True(Game.Ball.transform.position.x > 0.8f);
+        Game.Do("key Escape", "wait 0.1", "click PauseMenu/MainMenuPanel/Continue", "wait 0.5");
+        Assert.True(Game.Ball.transform.position.x > 1.2f);
     }
 
     [Fact]
@@ -104,6 +109,7 @@ public class HazardTests
         Assert.True(background.isPlaying);
         Assert.Equal(0.15f, background.volume, 3);
         Assert.Equal(0.25f, Game.Get<AudioSource>("DefaultSound").volume, 3);
+        Assert.True(Game.Get<AudioSource>("DefaultSound").isPlaying);
         Assert.Equal(0.5f, Game.Get<AudioSource>("MusicManager").volume, 3);
         Game.Do("place Ball -4 0.5 0", "wait 0.1");
         Assert.Contains(Game.Ball.GetComponents<AudioSource>(), source => source.isPlaying);

@@ -109,6 +109,7 @@ namespace StandIn
             beam.tag = "Gun";
             beam.layer = 2;
             beam.GetComponent<AudioSource>().clip = Clip("Laser", 1f);
+            beam.GetComponent<AudioSource>().loop = true;
             var beamCollider = beam.AddComponent<CapsuleCollider>();
             beamCollider.isTrigger = true;
             beamCollider.radius = 0.2f;
@@ -122,7 +123,9 @@ namespace StandIn
             relay.OnTriggerStayAction = Relay(turret, "OnTriggerStay");
 
             var mine = Box("Mine", new Vector3(-10f, 0.25f, 0f), new Vector3(1f, 0.5f, 1f), false);
-            mine.AddComponent<AudioSource>().clip = Clip("Explosion", 1f);
+            var explosion = mine.AddComponent<AudioSource>();
+            explosion.clip = Clip("Explosion", 1f);
+            explosion.playOnAwake = false;
             Go("Body", mine.transform, typeof(MeshRenderer)).GetComponent<MeshRenderer>().materials = new[] { new Material(), new Material() };
             Go("Effect", mine.transform).SetActive(false);
             var mineTrigger = mine.AddComponent<SphereCollider>();

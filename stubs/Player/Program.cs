@@ -96,6 +96,11 @@ namespace StandIn
                     InputModule.Pending.Enqueue(() => Find(Head(args, 1)).GetComponent<Slider>().value = Number(args[args.Length - 1]));
                     return true;
                 case "swipe":
+                    if (path != "left" && path != "right")
+                    {
+                        throw new ArgumentException("swipe takes left or right");
+                    }
+
                     Swipe(path == "left" ? -1f : 1f);
                     return true;
                 case "place":
@@ -105,8 +110,7 @@ namespace StandIn
                     var body = target.GetComponent<Rigidbody>();
                     if (body != null)
                     {
-                        body.velocity = Vector3.zero;
-                        body.angularVelocity = Vector3.zero;
+                        body.Sleep();
                     }
 
                     return true;
@@ -194,6 +198,7 @@ namespace StandIn
             line.Append(slider != null ? " value=" + slider.value.ToString(CultureInfo.InvariantCulture) : "");
             line.Append(button != null ? " interactable=" + button.interactable : "");
             line.Append(audio != null ? " volume=" + audio.volume.ToString(CultureInfo.InvariantCulture) : "");
+            line.Append(audio != null && audio.isPlaying ? " playing" : "");
             Console.WriteLine(line);
             for (var i = 0; i < transform.childCount; i++)
             {

@@ -1,5 +1,6 @@
 // Stand-in for Unity's AudioClip and AudioSource: no sound device, playback time only (engine stand-in; not Unity's source).
 using System;
+using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
@@ -83,6 +84,11 @@ namespace UnityEngine
         public bool isPlaying { get; private set; }
 
         /// <summary>
+        /// Whether the clip plays by itself each time the source becomes enabled and active.
+        /// </summary>
+        public bool playOnAwake { get; set; } = true;
+
+        /// <summary>
         /// Plays the clip from the start, or on from where Pause left it.
         /// </summary>
         public void Play()
@@ -131,6 +137,20 @@ namespace UnityEngine
             source.volume = volume;
             source.Play();
             Destroy(gameObject, clip.length);
+        }
+
+        /// <summary>
+        /// Plays each of these sources that is enabled and plays on awake: their objects have just become active.
+        /// </summary>
+        internal static void Awaken(IEnumerable<AudioSource> sources)
+        {
+            foreach (var source in sources)
+            {
+                if (source.enabled && source.playOnAwake)
+                {
+                    source.Play();
+                }
+            }
         }
 
         internal void Advance(float deltaTime)

@@ -83,11 +83,16 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Activates or deactivates the object.
+        /// Activates or deactivates the object; sources that become active play on awake.
         /// </summary>
         public void SetActive(bool value)
         {
+            var wasActive = activeInHierarchy;
             activeSelfValue = value;
+            if (!wasActive && activeInHierarchy)
+            {
+                AudioSource.Awaken(GetComponentsInChildren<AudioSource>());
+            }
         }
 
         /// <summary>

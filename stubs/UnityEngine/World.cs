@@ -251,7 +251,9 @@ namespace UnityEngine
             }
 
             ActiveScene = index;
+            var kept = Objects.Count;
             Scenes[index].Value();
+            AudioSource.Awaken(Objects.Skip(kept).Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<AudioSource>()));
             foreach (var behaviour in Behaviours())
             {
                 Call(behaviour, "OnLevelWasLoaded", index);

@@ -14,6 +14,7 @@ namespace UnityEngine
     /// <summary>A body that the physics step moves: gravity, velocity, spin and push-outs.</summary>
     public class Rigidbody : Component
     {
+        private Vector3 linear;
         private Vector3 angular;
         internal Vector3 force;
         internal Vector3 torque;
@@ -29,14 +30,24 @@ namespace UnityEngine
         /// <summary>A kinematic body is not moved by the physics step.</summary>
         public bool isKinematic;
 
-        /// <summary>Linear velocity in world units per second.</summary>
-        public Vector3 velocity { get; set; }
+        /// <summary>Linear velocity in world units per second; a value that is not finite is refused with an error.</summary>
+        public Vector3 velocity
+        {
+            get => linear;
+            set => linear = Finite(value, "velocity") ? value : linear;
+        }
 
-        /// <summary>Spin in radians per second, at most 7.</summary>
+        /// <summary>Spin in radians per second, at most 7; a value that is not finite is refused with an error.</summary>
         public Vector3 angularVelocity
         {
             get => angular;
-            set => angular = value.sqrMagnitude > 49f ? value.normalized * 7f : value;
+            set => angular = !Finite(value, "angularVelocity") ? angular : value.sqrMagnitude > 49f ? value.normalized * 7f : value;
+        }
+
+        /// <summary>Stops the body: no velocity, no spin, and no change of spin left for the next step to roll it on by.</summary>
+        public void Sleep()
+        {
+            velocity = angularVelocity = lastSpin = Vector3.zero;
         }
 
         /// <summary>Pushes the body.</summary>
@@ -63,6 +74,17 @@ namespace UnityEngine
             {
                 angularVelocity += torque / mass;
             }
+        }
+
+        private bool Finite(Vector3 value, string property)
+        {
+            if (float.IsFinite(value.x) && float.IsFinite(value.y) && float.IsFinite(value.z))
+            {
+                return true;
+            }
+
+            Debug.LogError("Rigidbody." + property + " of " + name + " not set: " + value + " is not finite");
+            return false;
         }
     }
 }
