@@ -38,7 +38,7 @@ public class FallingCube : MonoBehaviour
         {
             transform.position = Vector3.Lerp(defoultPosition, new Vector3(transform.position.x + GetSnakePos(), defoultPosition.y, transform.position.z + GetSnakePos()), Time.smoothDeltaTime * 50 * (Time.time - startSnakeTime) / SnakeTime);
         }
-        else
+        else if (!isFalling)
         {
             transform.position = Vector3.Lerp(transform.position, defoultPosition, Time.smoothDeltaTime * 50 * 0.5f);
         }
@@ -46,7 +46,7 @@ public class FallingCube : MonoBehaviour
 
     void OnTriggerEnter(Collider collider)
     {
-        if(!isPlayerIn || !isFalling)
+        if(!isPlayerIn && !isFalling)
         {
             isPlayerIn = true;
             startSnakeTime = Time.time;
@@ -86,6 +86,6 @@ public class FallingCube : MonoBehaviour
 
     float GetSnakePos()
     {
-        return Random.Range(-1, 1) * SnakeForce;
+        return Random.Range(-1f, 1f) * SnakeForce;
     }
 }

@@ -20,6 +20,9 @@ public class Platform : MonoBehaviour
 
     void LateUpdate()
     {
-        Velocity = -(prevPosition - transform.position) / Time.deltaTime;
+        if (Time.deltaTime > 0)
+        {
+            Velocity = -(prevPosition - transform.position) / Time.deltaTime;
+        }
     }
 }

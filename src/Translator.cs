@@ -18,6 +18,8 @@ public class Translator : MonoBehaviour
 
     public string Mask;
 
+    private string maskedText;
+
     private static string loadedLang = null;
 
     private static Dictionary<string, string> strings = null;
@@ -39,7 +41,7 @@ public class Translator : MonoBehaviour
             var go = new GameObject("OneTimeTranslator");
             var ot = go.AddComponent<Translator>();
             ot.LoadStrings(loadedLang);
-            Destroy(ot, 13.333333f);
+            Destroy(go, 13.333333f);
         }
 
         string text;
@@ -139,8 +141,12 @@ public class Translator : MonoBehaviour
     {
         if(!string.IsNullOrEmpty(Mask))
         {
+            if (maskedText == null)
+            {
+                maskedText = text;
+            }
             Debug.Log(text);
-            text = text.Replace(Mask, translation);
+            text = maskedText.Replace(Mask, translation);
             return text;
         }
 

@@ -1,5 +1,8 @@
 using System.Linq;
+using Assets.Scripts.Objects;
+using Assets.Scripts.Utilities;
 using UnityEngine;
+using UnityEngine.Events;
 using Xunit;
 
 /// <summary>
@@ -19,6 +22,22 @@ public class HazardTests
         Game.Do("wait 1.5");
         Assert.True(Game.Shown("Beam"));
         Assert.True(Game.Get<AudioSource>("Beam").isPlaying);
+
+        // A zone that relays only the stay event still hands the ball to the turret.
+        Game.Do("place Ball 0 0.5 0", "wait 0.5");
+        GameObject.Find("Turrel/Trigger").SetActive(false);
+        var zone = new GameObject("Zone", typeof(MeshCollider));
+        zone.transform.position = new Vector3(15f, 0f, -15f);
+        zone.transform.localScale = new Vector3(16f, 4f, 16f);
+        zone.GetComponent<MeshCollider>().isTrigger = true;
+        var relay = zone.AddComponent<Trigger>();
+        relay.OnTriggerEnterAction = new UnityEvent();
+        relay.OnTriggerExitAction = new UnityEvent();
+        relay.OnTriggerStayAction = new UnityEvent();
+        relay.OnTriggerStayAction.AddPersistentListener(Game.Get<Turrel>("Turrel"), "OnTriggerStay");
+        Assert.False(Game.Shown("Beam"));
+        Game.Do("place Ball 15 0.5 -20", "wait 0.5");
+        Assert.True(Game.Shown("Beam"));
     }
 
     [Fact]
@@ -49,7 +68,16 @@ public class HazardTests
     {
         Game.Level("1-2");
         var cube = GameObject.Find("FallingCube").transform;
-        Game.Do("place Ball -10 0.55 21.5", "wait 4");
+        Game.Do("place Ball -10 0.55 21.5");
+        var shakenRight = false;
+        for (var frame = 0; frame < 150; frame++)
+        {
+            PlayerHost.RunFrame();
+            shakenRight |= cube.position.x > -10f;
+        }
+
+        Assert.True(shakenRight);
+        Game.Do("wait 1.5");
         Assert.True(cube.position.y < -2f);
         Game.Do("wait 5");
         Assert.Equal(-0.45f, cube.position.y, 2);
@@ -81,6 +109,7 @@ public class HazardTests
     public void TimeTutorialStepsThroughItsTextsWithTimeStopped()
     {
         Game.Level("0-1");
+        var clip = Game.Get<TimeTutorial>("TimeTutorial").actionClips[0];
         Assert.Equal(0f, Time.timeScale);
         Assert.Equal("The clock at the top shows the seconds left.", Game.Get<UnityEngine.UI.Text>("TimeTutorialText").text);
         Game.Do("click TimeTutorial/Next");
@@ -88,6 +117,13 @@ public class HazardTests
         Game.Do("click TimeTutorial/Next", "click TimeTutorial/Next");
         Assert.False(Game.Shown("TimeTutorial"));
         Assert.Equal(1f, Time.timeScale);
+        var animation = new GameObject("HandView").AddComponent<Animation>();
+        new GameObject("Hand").transform.SetParent(animation.transform);
+        animation.AddClip(clip, "Clip0");
+        var ended = false;
+        Game.Ball.StartCoroutine(animation.Play("Clip0", true, () => ended = true));
+        Game.Do("wait 2.5");
+        Assert.True(ended);
     }
 
     [Fact]
@@ -115,5 +151,11 @@ public class HazardTests
         Assert.Contains(Game.Ball.GetComponents<AudioSource>(), source => source.isPlaying);
         Game.Do("key Escape");
         Assert.False(background.isPlaying);
+        Game.Do("click PauseMenu/MainMenuPanel/Continue", "wait 0.1");
+        Assert.True(background.isPlaying);
+        var water = Game.Get<AudioSource>("DefaultSound");
+        water.loop = false;
+        Game.Do("wait 4.5");
+        Assert.False(water.isPlaying);
     }
 }

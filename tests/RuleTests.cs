@@ -71,6 +71,8 @@ public class RuleTests
         text.gameObject.AddComponent<Translator>().Mask = "#";
         PlayerHost.RunFrame();
         Assert.Equal("> Play <", text.text);
+        SaveManager.CurrentManager.SaveSettings(new SaveManager.SettingsParameters { Language = "Russian" });
+        Assert.Equal("> Играть <", text.text);
     }
 
     [Fact]

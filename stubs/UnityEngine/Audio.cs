@@ -117,6 +117,17 @@ namespace UnityEngine
         }
 
         /// <summary>
+        /// Plays on from where Pause left it; does nothing unless paused.
+        /// </summary>
+        public void UnPause()
+        {
+            if (paused)
+            {
+                Play();
+            }
+        }
+
+        /// <summary>
         /// Stops and rewinds.
         /// </summary>
         public void Stop()

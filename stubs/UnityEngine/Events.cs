@@ -23,6 +23,14 @@ namespace UnityEngine.Events
         private readonly List<KeyValuePair<Object, KeyValuePair<string, object>>> persistent = new List<KeyValuePair<Object, KeyValuePair<string, object>>>();
 
         /// <summary>
+        /// Number of persistent calls.
+        /// </summary>
+        public int GetPersistentEventCount()
+        {
+            return persistent.Count;
+        }
+
+        /// <summary>
         /// Target of a persistent call.
         /// </summary>
         public Object GetPersistentTarget(int index)

@@ -28,7 +28,7 @@ namespace Assets.Scripts
             CurrentMode = curremtMode;
             UpdateShift();
 
-            transform.position = playerTransform.position - shift;
+            transform.position = playerTransform.position - this.shift;
         }
 
         public void UpdateCameraType(CameraMode mode)

@@ -58,7 +58,7 @@ namespace Assets.Scripts.Objects
                 MinAngle = tempAngle;
             }
             tower.localRotation = Quaternion.Euler(0, MinAngle + (MaxAngle - MinAngle) / 2, 0);
-            towerAngle = tower.localRotation.eulerAngles.y;
+            towerAngle = MinAngle + (MaxAngle - MinAngle) / 2;
 
             isPlayerInRange = false;
         }
@@ -163,6 +163,7 @@ namespace Assets.Scripts.Objects
                 }
                 if (!isPlayerInRange)
                 {
+                    lastRotation = towerAngle;
                     isPlayerInRange = true;
                     towerGun.SetActive(true);
                     towerGunCollider.enabled = true;

@@ -99,6 +99,7 @@ namespace Assets.Scripts.Player
                     scoreTextEnd.text = Mathf.RoundToInt(pointCount + timeCount * progressBar.value * timeKoef)
                         .ToString();
                 }).OnComplete(() => { DOTween.defaultTimeScaleIndependent = false; });
+                DOTween.defaultTimeScaleIndependent = false;
             });
         }
 

@@ -228,7 +228,7 @@ namespace Assets.Scripts.UI
                     }
                     else if (audio != null && audio.enabled && !audio.isPlaying)
                     {
-                        audio.Play();
+                        audio.UnPause();
                     }
                 }
             }
@@ -242,7 +242,7 @@ namespace Assets.Scripts.UI
                 }
                 else if (audio != null && audio.enabled && !audio.isPlaying)
                 {
-                    audio.Play();
+                    audio.UnPause();
                 }
             }
         }

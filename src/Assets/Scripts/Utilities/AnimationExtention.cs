@@ -58,16 +58,20 @@ namespace Assets.Scripts.Utilities
                     yield return new WaitForEndOfFrame();
                 }
                 yield return null;
-
-                if (onComplete != null)
-                {
-                    Debug.Log( " Start onComplete");
-                    onComplete();
-                }
             }
             else
             {
                 animation.Play(clipName);
+                while (animation.isPlaying)
+                {
+                    yield return null;
+                }
+            }
+
+            if (onComplete != null)
+            {
+                Debug.Log( " Start onComplete");
+                onComplete();
             }
         }
     }

@@ -73,9 +73,13 @@ namespace Assets.Scripts.Utilities
             /// <returns>UnityEvent with enter collider</returns>
             public static ColliderUnityEvent CreateFromSimlpeEvent(UnityEvent defEvent)
             {
-                var method = defEvent.GetPersistentTarget(0).GetType().GetMethod(defEvent.GetPersistentMethodName(0));
                 var newEvent = new ColliderUnityEvent();
-                newEvent.AddListener((enterCol) => method.Invoke(defEvent.GetPersistentTarget(0), new Collider[] { enterCol }));
+                for (var i = 0; i < defEvent.GetPersistentEventCount(); i++)
+                {
+                    var target = defEvent.GetPersistentTarget(i);
+                    var method = target.GetType().GetMethod(defEvent.GetPersistentMethodName(i));
+                    newEvent.AddListener((enterCol) => method.Invoke(target, new Collider[] { enterCol }));
+                }
 
                 return newEvent;
             }
