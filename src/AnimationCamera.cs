@@ -38,11 +38,11 @@ public class AnimationCamera : MonoBehaviour
         // overriding other calls.
         if (animationComp.isPlaying)
         {
-            ActivateControlls(false);
+            ActivateControls(false);
         }
         else
         {
-            ActivateControlls(true);
+            ActivateControls(true);
         }
     }
 
@@ -52,7 +52,7 @@ public class AnimationCamera : MonoBehaviour
         animationComp.Play(animationName);
     }
 
-    public void ActivateControlls(bool activate)
+    public void ActivateControls(bool activate)
     {
         joyStick.enabled = activate;
         joyStickBtn.enabled = activate;

@@ -4,14 +4,14 @@ using System.Linq;
 
 public class FallingCube : MonoBehaviour
 {
-    private Vector3 defoultPosition;
+    private Vector3 defaultPosition;
 
     private new Transform transform;
     private Material[] materials;
 
     private bool isPlayerIn;
     private bool isFalling;
-    private float startSnakeTime;
+    private float startShakeTime;
 
 
     public float SnakeTime = 3.0f;
@@ -23,24 +23,24 @@ public class FallingCube : MonoBehaviour
     void Start()
     {
         transform = gameObject.transform;
-        defoultPosition = transform.position;
+        defaultPosition = transform.position;
         materials = GetComponentsInChildren<Renderer>().Select(r => r.material).ToArray();
     }
 
     void Update()
     {
-        if(isPlayerIn && !isFalling && Time.time - startSnakeTime > SnakeTime)
+        if(isPlayerIn && !isFalling && Time.time - startShakeTime > SnakeTime)
         {
             StartFalling();
         }
 
         if (isPlayerIn)
         {
-            transform.position = Vector3.Lerp(defoultPosition, new Vector3(transform.position.x + GetSnakePos(), defoultPosition.y, transform.position.z + GetSnakePos()), Time.smoothDeltaTime * 50 * (Time.time - startSnakeTime) / SnakeTime);
+            transform.position = Vector3.Lerp(defaultPosition, new Vector3(transform.position.x + GetShakePos(), defaultPosition.y, transform.position.z + GetShakePos()), Time.smoothDeltaTime * 50 * (Time.time - startShakeTime) / SnakeTime);
         }
         else if (!isFalling)
         {
-            transform.position = Vector3.Lerp(transform.position, defoultPosition, Time.smoothDeltaTime * 50 * 0.5f);
+            transform.position = Vector3.Lerp(transform.position, defaultPosition, Time.smoothDeltaTime * 50 * 0.5f);
         }
     }
 
@@ -49,7 +49,7 @@ public class FallingCube : MonoBehaviour
         if(!isPlayerIn && !isFalling)
         {
             isPlayerIn = true;
-            startSnakeTime = Time.time;
+            startShakeTime = Time.time;
         }
     }
 
@@ -65,10 +65,10 @@ public class FallingCube : MonoBehaviour
     {
         isFalling = true;
         isPlayerIn = false;
-        transform.position = defoultPosition;
-        transform.DOMoveY(defoultPosition.y - DownRange, DownSpeed).OnComplete(() =>
+        transform.position = defaultPosition;
+        transform.DOMoveY(defaultPosition.y - DownRange, DownSpeed).OnComplete(() =>
         {
-            transform.position = defoultPosition;
+            transform.position = defaultPosition;
             foreach(Material material in materials)
             {
                 material.SetFloat("_Cutoff", 1.0f);
@@ -84,7 +84,7 @@ public class FallingCube : MonoBehaviour
         });
     }
 
-    float GetSnakePos()
+    float GetShakePos()
     {
         return Random.Range(-1f, 1f) * SnakeForce;
     }

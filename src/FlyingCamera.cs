@@ -106,23 +106,23 @@ public class FlyingCamera : MonoBehaviour
 
     private Vector3 GetBaseInput()
     { //returns the basic values, if it's 0 than it's not active.
-        Vector3 p_Velocity = new Vector3();
+        Vector3 velocity = new Vector3();
         if (Input.GetKey(KeyCode.Keypad8))
         {
-            p_Velocity += new Vector3(0, 0, 1);
+            velocity += new Vector3(0, 0, 1);
         }
         if (Input.GetKey(KeyCode.Keypad5))
         {
-            p_Velocity += new Vector3(0, 0, -1);
+            velocity += new Vector3(0, 0, -1);
         }
         if (Input.GetKey(KeyCode.Keypad4))
         {
-            p_Velocity += new Vector3(-1, 0, 0);
+            velocity += new Vector3(-1, 0, 0);
         }
         if (Input.GetKey(KeyCode.Keypad6))
         {
-            p_Velocity += new Vector3(1, 0, 0);
+            velocity += new Vector3(1, 0, 0);
         }
-        return p_Velocity;
+        return velocity;
     }
 }

@@ -42,7 +42,7 @@ public class MainMenu : MonoBehaviour
     private RectTransform aboutMenuTransform;
     private RectTransform levelMenuTransform;
     private RectTransform levelPanelsTransform;
-    private Slider svfValue;
+    private Slider sfxValue;
     private Slider musicValue;
     private Slider langSlider;
 
@@ -78,7 +78,7 @@ public class MainMenu : MonoBehaviour
                 );
         }
 
-        if (isLoadingEnd && Input.GetKeyDown(KeyCode.Escape) && canvasObj.transform.FindChild("ClosePanle") == null)
+        if (isLoadingEnd && Input.GetKeyDown(KeyCode.Escape) && canvasObj.transform.FindChild("ClosePanel") == null)
         {
             ReactToBackButton();
         }
@@ -191,22 +191,22 @@ public class MainMenu : MonoBehaviour
 
         var parameters = SaveManager.CurrentManager.GetSettings();
 
-        svfValue = settingsMenuTransform.FindChild("SvfValue").gameObject.GetComponent<Slider>();
+        sfxValue = settingsMenuTransform.FindChild("SvfValue").gameObject.GetComponent<Slider>();
         musicValue = settingsMenuTransform.FindChild("MusicVolume").gameObject.GetComponent<Slider>();
         langSlider = settingsMenuTransform.FindChild("LanguageSlider").gameObject.GetComponent<Slider>();
 
-        svfValue.value = parameters.SfxVolume;
+        sfxValue.value = parameters.SfxVolume;
         musicValue.value = parameters.MusicVolume;
         langSlider.value = (float)(int)Enum.Parse(typeof(Language), parameters.Language);
 
         LangSliderChangeValue();
-        LoadPontsAndLockLevels();
+        LoadPointsAndLockLevels();
     }
 
     /// <summary>
     /// Load selected settings and points on levels
     /// </summary>
-    void LoadPontsAndLockLevels()
+    void LoadPointsAndLockLevels()
     {
         var playerSave = SaveManager.CurrentManager.GetSaveData();
 
@@ -327,7 +327,7 @@ public class MainMenu : MonoBehaviour
         {
             case State.Main:
                 var closePanel = (GameObject)Instantiate(Resources.Load<GameObject>(@"UI/Prefabs/ClosePanel"), Vector3.zero, Quaternion.identity);
-                closePanel.name = @"ClosePanle";
+                closePanel.name = @"ClosePanel";
                 closePanel.transform.SetParent(canvasObj.transform);
                 var panelRect = closePanel.GetComponent<RectTransform>();
                 panelRect.localScale = Vector3.one;
@@ -417,7 +417,7 @@ public class MainMenu : MonoBehaviour
         PlaySound();
         var parameters = new SaveManager.SettingsParameters
         {
-            SfxVolume = svfValue.value,
+            SfxVolume = sfxValue.value,
             MusicVolume = musicValue.value,
             JellyBall = true,
             Language = ((Language)Convert.ToInt32(langSlider.value)).ToString(),

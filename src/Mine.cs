@@ -27,7 +27,7 @@ public class Mine : MonoBehaviour
     /// <summary>
     /// Коэффициент цвета
     /// </summary>
-    private float reactChangeKoef;
+    private float reactChangeCoefficient;
 
     /// <summary>
     /// Реаьлное время перезарки
@@ -37,7 +37,7 @@ public class Mine : MonoBehaviour
     /// <summary>
     /// Основной материал
     /// </summary>
-    private Material mainMaterials;
+    private Material mainMaterial;
 
     /// <summary>
     /// Материал реакции
@@ -86,7 +86,7 @@ public class Mine : MonoBehaviour
     /// </summary>
     private void Start()
 	{
-        mainMaterials = transform.GetChild(0).GetComponent<Renderer>().material;
+        mainMaterial = transform.GetChild(0).GetComponent<Renderer>().material;
 	    reactMaterial = transform.GetChild(0).GetComponent<Renderer>().materials[1];
         effect = transform.GetChild(1).gameObject;
         effect.SetActive(false);
@@ -94,7 +94,7 @@ public class Mine : MonoBehaviour
         // OnTriggerEnter.
         physicCollider = GetComponents<Collider>().FirstOrDefault(c => !c.isTrigger);
         // For example, ReactSpeed 5 gives 125, the base of the flicker exponent.
-        reactChangeKoef = ReactSpeed * 25;
+        reactChangeCoefficient = ReactSpeed * 25;
         // Reload 5 gives a 2.5 s wait plus a 2.5 s fade-in, so the mine rearms about Reload
         // seconds after it explodes.
         realReload = Reload - 2.5f;
@@ -102,7 +102,7 @@ public class Mine : MonoBehaviour
         audioSource.volume = SaveManager.CurrentManager.GetSettings().SfxVolume;
         // This is paired with Unsubscribe in OnDestroy, so the shared manager does not call a
         // destroyed mine.
-        SaveManager.CurrentManager.SubscribeForNewSettings(UpdateSettins);
+        SaveManager.CurrentManager.SubscribeForNewSettings(UpdateSettings);
 	}
 
     private void FixedUpdate()
@@ -110,8 +110,8 @@ public class Mine : MonoBehaviour
         if (isReact)
         {
             // The exponent goes from 0 to 1 over ReactSpeed seconds, so the sine argument rises
-            // from 1 to reactChangeKoef and the flicker speeds up. Green stays between 0 and 1.
-            reactMaterial.color = new Color(1, 1 - ((Mathf.Sin(Mathf.Pow(reactChangeKoef, (Time.time - reactTime) / ReactSpeed))) * 0.5f + 0.5f), 0);
+            // from 1 to reactChangeCoefficient and the flicker speeds up. Green stays between 0 and 1.
+            reactMaterial.color = new Color(1, 1 - ((Mathf.Sin(Mathf.Pow(reactChangeCoefficient, (Time.time - reactTime) / ReactSpeed))) * 0.5f + 0.5f), 0);
 
             // Бумс!
             if (Time.time - reactTime > ReactSpeed)
@@ -158,7 +158,7 @@ public class Mine : MonoBehaviour
         isReloading = true;
 
         reactMaterial.DOFloat(1, "_Cutoff", (1.5f));
-        mainMaterials.DOFloat(1, "_Cutoff", (1.5f));
+        mainMaterial.DOFloat(1, "_Cutoff", (1.5f));
 
         yield return new WaitForSeconds(realReload);
 
@@ -166,7 +166,7 @@ public class Mine : MonoBehaviour
 
         reactMaterial.color = Color.red;
 
-        mainMaterials.DOFloat(0, "_Cutoff", (2.5f)).OnComplete(() =>
+        mainMaterial.DOFloat(0, "_Cutoff", (2.5f)).OnComplete(() =>
         {
             isReloading = false;
             physicCollider.enabled = true;
@@ -188,13 +188,13 @@ public class Mine : MonoBehaviour
     /// Обновить настройки
     /// </summary>
     /// <param name="settingsParameters"></param>
-    private void UpdateSettins(SaveManager.SettingsParameters settingsParameters)
+    private void UpdateSettings(SaveManager.SettingsParameters settingsParameters)
     {
         audioSource.volume = settingsParameters.SfxVolume;
     }
 
     private void OnDestroy()
     {
-        SaveManager.CurrentManager.Unsubscribe(UpdateSettins);
+        SaveManager.CurrentManager.Unsubscribe(UpdateSettings);
     }
 }

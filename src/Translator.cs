@@ -169,14 +169,14 @@ public class Translator : MonoBehaviour
 
             strings.Add(key, value);
         }
-        StartCoroutine(ClenCache());
+        StartCoroutine(CleanCache());
     }
 
     /// <summary>
     /// Clean cache
     /// </summary>
     /// <returns></returns>
-    private IEnumerator ClenCache()
+    private IEnumerator CleanCache()
     {
         yield return new WaitForSeconds(WaitForClean);
         strings = null;

@@ -74,10 +74,10 @@ public class Wind : MonoBehaviour
         audioSource.Stop();
         // This is paired with Unsubscribe in OnDestroy so the shared manager drops this handler.
         SaveManager.CurrentManager.SubscribeForNewSettings(UpdateSettings);
-        StartCoroutine(StartCircles());
+        StartCoroutine(StartCycles());
     }
 
-    private IEnumerator StartCircles()
+    private IEnumerator StartCycles()
     {
         while (true)
         {

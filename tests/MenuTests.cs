@@ -92,7 +92,7 @@ public class MenuTests
         Game.Do("key Escape");
         Assert.False(Game.Shown("MainMenuPanel"));
         Game.Do("click No");
-        Assert.False(Game.Shown("ClosePanle"));
+        Assert.False(Game.Shown("ClosePanel"));
         Assert.True(Game.Shown("MainMenuPanel"));
         Game.Do("key Escape", "key Escape");
         Assert.True(PlayerHost.HasQuit);

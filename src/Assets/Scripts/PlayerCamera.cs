@@ -16,7 +16,7 @@ namespace Assets.Scripts
         
         public bool isFlying = false;
 
-        public void Init(Ball player, Vector3 shift, CameraMode curremtMode)
+        public void Init(Ball player, Vector3 shift, CameraMode currentMode)
         {
             this.player = player;
             backShift = shift;
@@ -25,7 +25,7 @@ namespace Assets.Scripts
 
             playerTransform = player.transform;
 
-            CurrentMode = curremtMode;
+            CurrentMode = currentMode;
             UpdateShift();
 
             transform.position = playerTransform.position - this.shift;

@@ -6,7 +6,7 @@ namespace Assets.Scripts.Audio
     [RequireComponent(typeof(AudioSource))]
     public class DefaultSoundPlay : MonoBehaviour {
 
-        private AudioSource[] audioSoures;
+        private AudioSource[] audioSources;
 
         /// <summary>
         /// Defaults to 0, which mutes every source until set.
@@ -16,7 +16,7 @@ namespace Assets.Scripts.Audio
         void Start() {
 
             // Gathered once in Start; sources added later are not scaled.
-            audioSoures = gameObject.GetComponents<AudioSource>();
+            audioSources = gameObject.GetComponents<AudioSource>();
 
             UpdateVolume(SaveManager.CurrentManager.GetSettings());
 
@@ -25,7 +25,7 @@ namespace Assets.Scripts.Audio
 
         private void UpdateVolume(SaveManager.SettingsParameters parameters) {
             
-            foreach (var source in audioSoures)
+            foreach (var source in audioSources)
             {
                 source.volume = parameters.SfxVolume * value;
             }

@@ -16,7 +16,7 @@ namespace Assets.Scripts.Player
         public Transform RenderBallObject;
         public CameraMode InitialMode;
 
-        private float raycastLenght;
+        private float raycastLength;
         private Transform transform;
         private Rigidbody rigidbody;
         private PlayerCamera camera;
@@ -44,7 +44,7 @@ namespace Assets.Scripts.Player
         
         public float MaxTempreche = 100f;
         
-        private float CurrentTempreche;
+        private float currentTemperature;
         
         public bool IsJelle = true;
 
@@ -64,31 +64,31 @@ namespace Assets.Scripts.Player
             camera = UnityEngine.Camera.main.gameObject.AddComponent<PlayerCamera>();
             camera.Init(this, cameraDistance, InitialMode);
 
-            raycastLenght = GetComponent<SphereCollider>().radius + 0.3f;
+            raycastLength = GetComponent<SphereCollider>().radius + 0.3f;
 
             var saveManager = SaveManager.CurrentManager;
 
-            saveManager.SubscribeForNewSettings(SetUpJelle);
+            saveManager.SubscribeForNewSettings(SetUpJelly);
 
-            SetUpJelle(saveManager.GetSettings());
+            SetUpJelly(saveManager.GetSettings());
 
-            CurrentTempreche = 0f;
+            currentTemperature = 0f;
 
             material = RenderBallObject.GetChild(0).GetComponent<Renderer>().material;
         }
 
         private void Update()
         {
-            if (CurrentTempreche >= MaxTempreche)
+            if (currentTemperature >= MaxTempreche)
             {
                 ResetBall();
             }
 
-            if (CurrentTempreche > 0f)
+            if (currentTemperature > 0f)
             {
-                CurrentTempreche -= Time.deltaTime * 10f;
+                currentTemperature -= Time.deltaTime * 10f;
 
-                var val = System.Math.Max(0f, 1 - (CurrentTempreche / MaxTempreche));
+                var val = System.Math.Max(0f, 1 - (currentTemperature / MaxTempreche));
 
                 material.color = new Color(1f, (float) val, (float) val);
             }
@@ -164,7 +164,7 @@ namespace Assets.Scripts.Player
 
             RaycastHit raycastHitInfo;
 
-            var raycasted = Physics.Raycast(transform.position, Vector3.down, out raycastHitInfo, raycastLenght,
+            var raycasted = Physics.Raycast(transform.position, Vector3.down, out raycastHitInfo, raycastLength,
                 -261);
             
             if (interfaceController.IsJump)
@@ -208,7 +208,7 @@ namespace Assets.Scripts.Player
         {
             material.SetColor("_Color", new Color(1f, 1f, 1f));
 
-            CurrentTempreche = 0f;
+            currentTemperature = 0f;
 
             camera.UpdateCameraType(InitialMode);
 
@@ -227,7 +227,7 @@ namespace Assets.Scripts.Player
             PointManager.Reset(resetByTime);
         }
 
-        private void SetUpJelle(SaveManager.SettingsParameters parameters)
+        private void SetUpJelly(SaveManager.SettingsParameters parameters)
         {
             IsJelle = parameters.JellyBall;
             RenderBallObject.localScale = Vector3.one;
@@ -245,7 +245,7 @@ namespace Assets.Scripts.Player
 
         private void OnCollisionStay(Collision collisionInfo)
         {
-            if (collisionInfo.contacts[0].point.y < transform.position.y - raycastLenght / 2f)
+            if (collisionInfo.contacts[0].point.y < transform.position.y - raycastLength / 2f)
             {
                 isGrounded = true;
             }
@@ -281,14 +281,14 @@ namespace Assets.Scripts.Player
             switch (collider.tag)
             {
                 case "Gun":
-                    CurrentTempreche += Time.deltaTime * 20f;
+                    currentTemperature += Time.deltaTime * 20f;
                     break;
             }
         }
         
         void OnDestroy()
         {
-            SaveManager.CurrentManager.Unsubscribe(SetUpJelle);
+            SaveManager.CurrentManager.Unsubscribe(SetUpJelly);
         }
     }
 }

@@ -16,7 +16,7 @@ namespace Assets.Scripts.Player
         private Text timeText;
         private EventTrigger jumpButton;
         private Slider progressBar;
-        private Transform controllsPanel;
+        private Transform controlsPanel;
         private Transform nextLevelPanel;
         private Transform menuPanel;
         private Transform menuButton;
@@ -34,8 +34,8 @@ namespace Assets.Scripts.Player
             menuPanel = canvas.transform.FindChild("PauseMenu");
             menuButton = canvas.transform.FindChild("MenuBtn");
             
-            controllsPanel = canvas.transform.FindChild("Controlls");
-            jumpButton = controllsPanel.FindChild("JumpButton").GetComponent<EventTrigger>();
+            controlsPanel = canvas.transform.FindChild("Controlls");
+            jumpButton = controlsPanel.FindChild("JumpButton").GetComponent<EventTrigger>();
 
             nextLevelPanel = canvas.transform.FindChild("NextLevelPanel");
 
@@ -71,11 +71,11 @@ namespace Assets.Scripts.Player
             timeText.text = time.ToString();
         }
 
-        public void ShowNextLevelPanel(int pointCount, int timeCount, float timeKoef)
+        public void ShowNextLevelPanel(int pointCount, int timeCount, float timeCoefficient)
         {
             Time.timeScale = 0f;
 
-            controllsPanel.gameObject.SetActive(false);
+            controlsPanel.gameObject.SetActive(false);
             scoreText.transform.parent.gameObject.SetActive(false);
             timeText.transform.parent.gameObject.SetActive(false);
             menuPanel.gameObject.SetActive(false);
@@ -96,7 +96,7 @@ namespace Assets.Scripts.Player
                 progressBar.DOValue(1f, 2f).OnUpdate(() =>
                 {
                     timeTextEnd.text = Mathf.RoundToInt(timeCount * (1f - progressBar.value)).ToString();
-                    scoreTextEnd.text = Mathf.RoundToInt(pointCount + timeCount * progressBar.value * timeKoef)
+                    scoreTextEnd.text = Mathf.RoundToInt(pointCount + timeCount * progressBar.value * timeCoefficient)
                         .ToString();
                 }).OnComplete(() => { DOTween.defaultTimeScaleIndependent = false; });
                 DOTween.defaultTimeScaleIndependent = false;
@@ -122,7 +122,7 @@ namespace Assets.Scripts.Player
             AdsManager.Instance.DestroyBanner();
 
             Time.timeScale = 1f;
-            LevelTransit.Instance.Nextlevel();
+            LevelTransit.Instance.NextLevel();
         }
 
         private void Restart()
@@ -130,7 +130,7 @@ namespace Assets.Scripts.Player
             AdsManager.Instance.DestroyBanner();
             
             progressBar.DORewind();
-            LevelTransit.Instance.LoadLevel(LevelTransit.Instance.GetCurrenLevelName(), true);
+            LevelTransit.Instance.LoadLevel(LevelTransit.Instance.GetCurrentLevelName(), true);
 
             Time.timeScale = 1f;
         }

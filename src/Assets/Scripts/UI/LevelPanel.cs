@@ -25,7 +25,7 @@ namespace Assets.Scripts.UI
             textComponent = gameObject.transform.GetChild(0).GetComponent<Text>();
             imageComponent = gameObject.transform.GetComponent<Image>();
 
-            currentLevelName = LevelTransit.Instance.GetCurrenLevelName();
+            currentLevelName = LevelTransit.Instance.GetCurrentLevelName();
 
             textComponent.text = Translator.GetString(gameObject.name) + " " + currentLevelName;
             imageComponent.color = GetPanelColor();

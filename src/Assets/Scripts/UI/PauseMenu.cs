@@ -21,7 +21,7 @@ namespace Assets.Scripts.UI
         private RectTransform settingsMenuTransform;
         private RectTransform levelMenuTransform;
         private RectTransform levelPanelsTransform;
-        private Slider svfValue;
+        private Slider sfxValue;
         private Slider musicValue;
         public bool showMenu = false;
         public bool isSettingWindow = false;
@@ -72,8 +72,8 @@ namespace Assets.Scripts.UI
 
             if (showMenu)
             {
-                ActivationControlls(false);
-                ActivatinoAllSounds(false);
+                ActivateControls(false);
+                ActivateAllSounds(false);
                 buttonOpenMenu.SetActive(false);
                 var tutorial = GameObject.FindGameObjectWithTag("Tutorial");
                 if (tutorial != null)
@@ -83,8 +83,8 @@ namespace Assets.Scripts.UI
             }
             else
             {
-                ActivationControlls(true);
-                ActivatinoAllSounds(true);
+                ActivateControls(true);
+                ActivateAllSounds(true);
                 buttonOpenMenu.SetActive(true);
                 questionWindow.SetActive(false);
                 var tutorial = GameObject.FindGameObjectWithTag("Tutorial");
@@ -109,9 +109,9 @@ namespace Assets.Scripts.UI
             settingsMenuTransform = transform.FindChild("SettingsPanel").transform as RectTransform;
             questionWindow = gameObject.transform.FindChild("WindowQuest").gameObject;
             var parameters = SaveManager.CurrentManager.GetSettings();
-            svfValue = settingsMenuTransform.FindChild("SvfValue").gameObject.GetComponent<Slider>();
+            sfxValue = settingsMenuTransform.FindChild("SvfValue").gameObject.GetComponent<Slider>();
             musicValue = settingsMenuTransform.FindChild("MusicVolume").gameObject.GetComponent<Slider>();
-            svfValue.value = parameters.SfxVolume;
+            sfxValue.value = parameters.SfxVolume;
             musicValue.value = parameters.MusicVolume;
         }
 
@@ -148,7 +148,7 @@ namespace Assets.Scripts.UI
             }
         }
 
-        private void ActivationControlls(bool active)
+        private void ActivateControls(bool active)
         {
             if (joyStick != null && joyStickButton != null)
             {
@@ -183,7 +183,7 @@ namespace Assets.Scripts.UI
             PlaySound();
             var parameters = new SaveManager.SettingsParameters
             {
-                SfxVolume = svfValue.value,
+                SfxVolume = sfxValue.value,
                 MusicVolume = musicValue.value,
                 Language = SaveManager.CurrentManager.GetSettings().Language,
                 JellyBall = true
@@ -201,7 +201,7 @@ namespace Assets.Scripts.UI
 
         public void ReloadLevel()
         {
-            LevelTransit.Instance.LoadLevel(LevelTransit.Instance.GetCurrenLevelName());
+            LevelTransit.Instance.LoadLevel(LevelTransit.Instance.GetCurrentLevelName());
             Time.timeScale = 1f;
         }
 
@@ -214,7 +214,7 @@ namespace Assets.Scripts.UI
             Destroy(gameObject);
         }
 
-        private void ActivatinoAllSounds(bool activate)
+        private void ActivateAllSounds(bool activate)
         {
             if (defSound != null)
             {

@@ -20,7 +20,7 @@ namespace Assets.Scripts.Utilities
 
         public static LevelTransit Instance { get { return InitInstance(); } }
 
-        private GameObject loadingSceen;
+        private GameObject loadingScreen;
 
         /// <summary>
         /// Init class
@@ -44,16 +44,16 @@ namespace Assets.Scripts.Utilities
         /// </summary>
         private void Init()
         {
-            loadingSceen = (GameObject)Instantiate(Resources.Load<GameObject>(screenCanvas), Vector3.zero, Quaternion.identity);
-            loadingSceen.SetActive(false);
-            DontDestroyOnLoad(loadingSceen);
+            loadingScreen = (GameObject)Instantiate(Resources.Load<GameObject>(screenCanvas), Vector3.zero, Quaternion.identity);
+            loadingScreen.SetActive(false);
+            DontDestroyOnLoad(loadingScreen);
         }
 
         /// <summary>
         /// Gets name of the current activer scene
         /// </summary>
         /// <returns>name</returns>
-        public string GetCurrenLevelName()
+        public string GetCurrentLevelName()
         {
             return SceneManager.GetActiveScene().name;
         }
@@ -116,7 +116,7 @@ namespace Assets.Scripts.Utilities
         /// <summary>
         /// Loads next level
         /// </summary>
-        public void Nextlevel()
+        public void NextLevel()
         {
             var currentLevel = SceneManager.GetActiveScene().buildIndex;
             if (currentLevel != AllLevelCount)
@@ -144,7 +144,7 @@ namespace Assets.Scripts.Utilities
             }
 
             AdsManager.Instance.PreLoadBanner();
-            HideLoadingString();
+            HideLoadingScreen();
         }
         
         /// <summary>
@@ -162,7 +162,7 @@ namespace Assets.Scripts.Utilities
             }
 
             AdsManager.Instance.PreLoadBanner();
-            HideLoadingString();
+            HideLoadingScreen();
         }
 
         /// <summary>
@@ -170,15 +170,15 @@ namespace Assets.Scripts.Utilities
         /// </summary>
         private void ShowLoadingScreen()
         {
-            loadingSceen.SetActive(true);
+            loadingScreen.SetActive(true);
         }
 
         /// <summary>
         /// Hides the loading screen
         /// </summary>
-        private void HideLoadingString()
+        private void HideLoadingScreen()
         {
-            loadingSceen.SetActive(false);
+            loadingScreen.SetActive(false);
         }
     }
 }

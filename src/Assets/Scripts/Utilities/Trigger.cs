@@ -32,9 +32,9 @@ namespace Assets.Scripts.Utilities
         private void Start()
         {
             zColliderSize = GetComponent<MeshCollider>().bounds.size.z;
-            onTriggerEnterActionCollider = ColliderUnityEvent.CreateFromSimlpeEvent(OnTriggerEnterAction);
-            onTriggerExitActionCollider = ColliderUnityEvent.CreateFromSimlpeEvent(OnTriggerExitAction);
-            onTriggerStayActionCollider = ColliderUnityEvent.CreateFromSimlpeEvent(OnTriggerStayAction);
+            onTriggerEnterActionCollider = ColliderUnityEvent.CreateFromSimpleEvent(OnTriggerEnterAction);
+            onTriggerExitActionCollider = ColliderUnityEvent.CreateFromSimpleEvent(OnTriggerExitAction);
+            onTriggerStayActionCollider = ColliderUnityEvent.CreateFromSimpleEvent(OnTriggerStayAction);
         }
 
         private void OnTriggerEnter(Collider collider)
@@ -71,7 +71,7 @@ namespace Assets.Scripts.Utilities
             /// </summary>
             /// <param name="defEvent">original ubity event</param>
             /// <returns>UnityEvent with enter collider</returns>
-            public static ColliderUnityEvent CreateFromSimlpeEvent(UnityEvent defEvent)
+            public static ColliderUnityEvent CreateFromSimpleEvent(UnityEvent defEvent)
             {
                 var newEvent = new ColliderUnityEvent();
                 for (var i = 0; i < defEvent.GetPersistentEventCount(); i++)
