@@ -197,7 +197,7 @@ public class MainMenu : MonoBehaviour
 
         sfxValue.value = parameters.SfxVolume;
         musicValue.value = parameters.MusicVolume;
-        langSlider.value = (float)(int)Enum.Parse(typeof(Language), parameters.Language);
+        langSlider.value = (int)Enum.Parse(typeof(Language), parameters.Language);
 
         LangSliderChangeValue();
         LoadPointsAndLockLevels();

@@ -157,16 +157,16 @@ public class Mine : MonoBehaviour
         isReact = false;
         isReloading = true;
 
-        reactMaterial.DOFloat(1, "_Cutoff", (1.5f));
-        mainMaterial.DOFloat(1, "_Cutoff", (1.5f));
+        reactMaterial.DOFloat(1, "_Cutoff", 1.5f);
+        mainMaterial.DOFloat(1, "_Cutoff", 1.5f);
 
         yield return new WaitForSeconds(realReload);
 
-        reactMaterial.DOFloat(0, "_Cutoff", (2.5f));
+        reactMaterial.DOFloat(0, "_Cutoff", 2.5f);
 
         reactMaterial.color = Color.red;
 
-        mainMaterial.DOFloat(0, "_Cutoff", (2.5f)).OnComplete(() =>
+        mainMaterial.DOFloat(0, "_Cutoff", 2.5f).OnComplete(() =>
         {
             isReloading = false;
             physicCollider.enabled = true;

@@ -16,7 +16,7 @@ public class TimeTutorial : MonoBehaviour
 
     public AnimationClip[] actionClips; //clips with action helper
 
-    //camera nesserities
+    //camera necessities
     public Vector3 Shift;
     public Transform LookTransform;
     private Animation animator;

@@ -53,7 +53,7 @@ public class Translator : MonoBehaviour
     }
 
     /// <summary>
-    /// Initiate the obect
+    /// Initiate the object
     /// </summary>
     private void Start()
     {
@@ -81,7 +81,7 @@ public class Translator : MonoBehaviour
     }
 
     /// <summary>
-    /// Install text in cashed array
+    /// Install text from the cached strings
     /// </summary>
     private void InstallText()
     {

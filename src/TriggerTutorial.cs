@@ -2,7 +2,7 @@ using Assets.Scripts;
 using Assets.Scripts.Tutorials;
 using UnityEngine;
 
-public class TriggerTutorial : MonoBehaviour //componnet that invokes some panel call when trigger enetre or other palce
+public class TriggerTutorial : MonoBehaviour //component that invokes a panel function when the player enters the trigger
 {
     [SerializeField]
     private GameObject tutorialPanel; //panel which function will want to invoke
@@ -11,9 +11,9 @@ public class TriggerTutorial : MonoBehaviour //componnet that invokes some panel
 
     public float timeDelayFunction; //how long will panel waits before calling function
 
-    public bool OneShoot; //does tutoral was shown once
+    public bool OneShoot; //is the tutorial shown once
 
-    public bool DeactivateWhenFinish = true; //is gamePpject desactived when function result
+    public bool DeactivateWhenFinish = true; //is the gameObject deactivated when the function is called
 
     private TriggerTutorial currentComp;
 

@@ -14,7 +14,7 @@ public class VotePanel : MonoBehaviour
     /// <summary>
     /// Shows vote panel
     /// </summary>
-    /// <param name="afterDoneAction">Will call whatever happend</param>
+    /// <param name="afterDoneAction">Will call whatever happened</param>
     public void ShowVotePanel(System.Action afterDoneAction)
     {
         // if vote then return;
@@ -43,7 +43,7 @@ public class VotePanel : MonoBehaviour
     }
     
     /// <summary>
-    /// Shows vote aleter later
+    /// Shows vote panel later
     /// </summary>
     public void Later()
     {

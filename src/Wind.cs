@@ -90,9 +90,9 @@ public class Wind : MonoBehaviour
 
             // The volume rises for the first half of the particle duration and falls for the
             // second half, matching the gust length.
-            audioSource.DOFade(maxVolume, (particle.duration / 2)).OnComplete(() =>
+            audioSource.DOFade(maxVolume, particle.duration / 2).OnComplete(() =>
             {
-                audioSource.DOFade(minVolume, (particle.duration / 2));
+                audioSource.DOFade(minVolume, particle.duration / 2);
             });
             
             // The trigger is on only while the gust plays, so objects are pushed only during it.

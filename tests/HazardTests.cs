@@ -6,7 +6,7 @@ using UnityEngine.Events;
 using Xunit;
 
 /// <summary>
-/// Jobs of the level objects: turret, mine, wind, falling cube, platform, TV, tutorials and sound.
+/// Tests of the level objects: turret, mine, wind, falling cube, platform, TV, tutorials and sound.
 /// </summary>
 public class HazardTests
 {

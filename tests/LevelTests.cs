@@ -8,7 +8,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs of a level: rolling, pickups, finishing, camera, pause menu, banner and loading screen.
+/// Tests of a level: rolling, pickups, finishing, camera, pause menu, banner and loading screen.
 /// </summary>
 public class LevelTests
 {

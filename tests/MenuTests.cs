@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs of the main menu: start, settings, level select, about, leaderboards, back button, open levels.
+/// Tests of the main menu: start, settings, level select, about, leaderboards, back button, open levels.
 /// </summary>
 public class MenuTests
 {

@@ -76,7 +76,7 @@ namespace Assets.Scripts
 
         private void NextCamera()
         {
-            if ((int) CurrentMode + 1 <= 3)
+            if (CurrentMode + 1 <= CameraMode.Left)
             {
                 CurrentMode += 1;
             }
@@ -90,7 +90,7 @@ namespace Assets.Scripts
 
         private void BackCamera()
         {
-            if ((int) CurrentMode - 1 >= 0)
+            if (CurrentMode - 1 >= CameraMode.Back)
             {
                 CurrentMode -= 1;
             }

@@ -287,7 +287,7 @@ namespace Assets.Scripts.Managers
                     if (level >= lastLevel.Value)
                     {
                         // Если пройден шестой уровень или дальше, открываем новый сет и первый уровень в нем
-                        if (level >= 6 && setting != LevelTransit.SettingLevelCount.Length - 1)
+                        if (level >= LevelTransit.LevelToUnlockSetting && setting != LevelTransit.SettingLevelCount.Length - 1)
                         {
                             // For example, winning 1-6 when set 1 is not the final set makes 2-1
                             // the last level and selects set 2.

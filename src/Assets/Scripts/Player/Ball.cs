@@ -4,7 +4,6 @@ using System.Linq;
 using Assets.Scripts.CrossPlatformInput;
 using Assets.Scripts.Managers;
 using UnityEngine;
-using Assets.Scripts.Player;
 
 namespace Assets.Scripts.Player
 {
@@ -90,7 +89,7 @@ namespace Assets.Scripts.Player
 
                 var val = System.Math.Max(0f, 1 - (currentTemperature / MaxTempreche));
 
-                material.color = new Color(1f, (float) val, (float) val);
+                material.color = new Color(1f, val, val);
             }
 
             if (IsJelle)
@@ -271,7 +270,7 @@ namespace Assets.Scripts.Player
 
                     SaveManager.CurrentManager.OpenNewLevelAfterFinishCurrent();
 
-                    interfaceController.ShowNextLevelPanel(PointManager.PointCount, PointManager.TimeCount, 25f);
+                    interfaceController.ShowNextLevelPanel(PointManager.PointCount, PointManager.TimeCount, PointManager.TimeBonus);
                     break;
             }
         }

@@ -10,7 +10,7 @@ namespace Assets.Scripts.Player
     /// </summary>
     public class PointManager : MonoBehaviour
     {
-        private const int TimeBonus = 25;
+        public const int TimeBonus = 25;
 
         /// <summary>
         /// Seconds on the clock when the level starts

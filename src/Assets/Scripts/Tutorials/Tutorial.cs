@@ -27,7 +27,7 @@ namespace Assets.Scripts.Tutorials
 
         private void Start()
         {
-            audioSource = gameObject.AddComponent<AudioSource>() as AudioSource;
+            audioSource = gameObject.AddComponent<AudioSource>();
 
             UpdateVolume(SaveManager.CurrentManager.GetSettings());
 

@@ -34,7 +34,7 @@ namespace Assets.Scripts.UI
         GameObject buttonOpenMenu;
         public bool isDeleted = false;
         public GameObject questionWindow;
-        Assets.Scripts.Audio.DefaultSoundPlay[] defSound;
+        DefaultSoundPlay[] defSound;
         BackgroundAudio backgroundAudio;
 
         private void Start()
@@ -48,7 +48,7 @@ namespace Assets.Scripts.UI
             joyStick = GameObject.Find("Joystick");
             joyStickButton = GameObject.Find("JoystickButton");
             buttonOpenMenu = GameObject.Find("MenuBtn");
-            defSound = FindObjectsOfType(typeof(DefaultSoundPlay)) as Assets.Scripts.Audio.DefaultSoundPlay[];
+            defSound = FindObjectsOfType(typeof(DefaultSoundPlay)) as DefaultSoundPlay[];
             backgroundAudio = FindObjectOfType(typeof(BackgroundAudio)) as BackgroundAudio;
         }
 

@@ -11,7 +11,7 @@ namespace Assets.Scripts.Utilities
         /// <summary>
         /// Stub for normal animation
         /// </summary>
-        /// <param name="animation">Animatino of object</param>
+        /// <param name="animation">Animation of object</param>
         /// <param name="clipName">clip name</param>
         /// <param name="useTimeScale">play animation with timescale</param>
         /// <param name="onComplete">Action to do when end</param>
@@ -22,36 +22,35 @@ namespace Assets.Scripts.Utilities
             if (!useTimeScale)
             {
                 Debug.Log(" Started this animation!(" + clipName + " ) ");
-                var _currState = animation[clipName];
+                var currentState = animation[clipName];
                 var isPlaying = true;
-                float _startTime = 0F;
-                float _progressTime = 0F;
-                float _timeAtLastFrame = 0F;
-                float _timeAtCurrentFrame = 0F;
+                float progressTime = 0F;
+                float timeAtLastFrame = 0F;
+                float timeAtCurrentFrame = 0F;
                 float deltaTime = 0F;
 
                 animation.Play(clipName);
-                _timeAtLastFrame = Time.realtimeSinceStartup;
+                timeAtLastFrame = Time.realtimeSinceStartup;
 
                 while (isPlaying)
                 {
-                    _timeAtCurrentFrame = Time.realtimeSinceStartup;
-                    deltaTime = _timeAtCurrentFrame - _timeAtLastFrame;
-                    _timeAtLastFrame = _timeAtCurrentFrame;
+                    timeAtCurrentFrame = Time.realtimeSinceStartup;
+                    deltaTime = timeAtCurrentFrame - timeAtLastFrame;
+                    timeAtLastFrame = timeAtCurrentFrame;
 
-                    _progressTime += deltaTime;
-                    _currState.normalizedTime = _progressTime / _currState.length;
+                    progressTime += deltaTime;
+                    currentState.normalizedTime = progressTime / currentState.length;
                     animation.Sample();
 
-                    if (_progressTime >= _currState.length)
+                    if (progressTime >= currentState.length)
                     {
-                        if (_currState.wrapMode != WrapMode.Loop)
+                        if (currentState.wrapMode != WrapMode.Loop)
                         {
                             isPlaying = false;
                         }
                         else
                         {
-                            _progressTime = 0.0f;
+                            progressTime = 0.0f;
                         }
                     }
 

@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 namespace Assets.Scripts.Utilities
 {
     /// <summary>
-    /// Manages leveles
+    /// Manages levels
     /// </summary>
     public class LevelTransit : MonoBehaviour
     {
@@ -50,7 +50,7 @@ namespace Assets.Scripts.Utilities
         }
 
         /// <summary>
-        /// Gets name of the current activer scene
+        /// Gets name of the current active scene
         /// </summary>
         /// <returns>name</returns>
         public string GetCurrentLevelName()
@@ -93,7 +93,7 @@ namespace Assets.Scripts.Utilities
         /// <summary>
         /// Loads level by name
         /// </summary>
-        /// <param name="level">nam eof the level</param>
+        /// <param name="level">name of the level</param>
         /// <param name="showLoadScene">shows load screen</param>
         public void LoadLevel(string level, bool showLoadScene = true)
         {

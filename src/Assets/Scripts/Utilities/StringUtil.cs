@@ -14,9 +14,9 @@ namespace Assets.Scripts.Utilities
         private static byte[] iv = { 4, 1, 4, 2, 7, 2, 7, 2 };
 
         /// <summary>
-        /// Encript string
+        /// Encrypt string
         /// </summary>
-        /// <param name="text">string to encript</param>
+        /// <param name="text">string to encrypt</param>
         /// <returns>encrypted string</returns>
         public static string Crypt(this string text)
         {
@@ -29,7 +29,7 @@ namespace Assets.Scripts.Utilities
         }
         
         /// <summary>
-        /// Decrypts encripted string
+        /// Decrypts encrypted string
         /// </summary>
         /// <param name="text">Decrypt this string</param>
         /// <returns>Decrypted string</returns>

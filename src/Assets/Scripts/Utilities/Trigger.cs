@@ -18,7 +18,7 @@ namespace Assets.Scripts.Utilities
         public UnityEvent OnTriggerExitAction;
 
         /// <summary>
-        /// Event fired during other opbjects an the trigger
+        /// Event fired while other objects are in the trigger
         /// </summary>
         public UnityEvent OnTriggerStayAction;
 
@@ -69,7 +69,7 @@ namespace Assets.Scripts.Utilities
             /// <summary>
             /// Create unity event from simple
             /// </summary>
-            /// <param name="defEvent">original ubity event</param>
+            /// <param name="defEvent">original unity event</param>
             /// <returns>UnityEvent with enter collider</returns>
             public static ColliderUnityEvent CreateFromSimpleEvent(UnityEvent defEvent)
             {
